@@ -66,9 +66,9 @@ public class AI_Car : MonoBehaviour {
 		path = new List<Transform> ();
 
 		for (int i = 0; i < pathTransform.Length; i++) {
-			// GetComponentsInChildren includes pathGroup itself, so it becomes path[0]. Children
-			// follow in hierarchy order. Only this car is skipped.
-			if (pathTransform [i] != transform) {
+			// GetComponentsInChildren includes pathGroup itself, so it is skipped. Children
+			// follow in hierarchy order.
+			if (pathTransform [i] != pathGroup) {
 				path.Add (pathTransform [i]);
 			}
 		}

@@ -182,41 +182,41 @@ public class EventTriggerSetUp : MonoBehaviour
 
     public void pointerClickBrack(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().brakeInput = 1;
     }
 
     public void pointerClickOffBrack(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().brakeInput = 0;
     }
 
     public void pointerClickAcc(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().gasInput = 1;
     }
 
     public void pointerClickOffAcc(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().gasInput = 0;
     }
 
     public void pointerClickLeft(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().steerInput = -1;
     }
 
     public void pointerClickOffLeft(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().steerInput = 0;
     }
 
     public void pointerClickRight(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().steerInput = 1;
     }
 
     public void pointerClickOffRight(BaseEventData eventData)
     {
-
+        go.GetComponent<RCC_CarControllerV3>().steerInput = 0;
     }
 }
