@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The Unity stand-in keeps its state in statics, so the tests run one at a time.
@@ -12,21 +11,17 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-    static readonly string[] Checkpoints = { "checkpoint", "checkpoint", "checkpoint" };
-
     public GameTests()
     {
         PlayerPrefs.DeleteAll();
     }
 
-    static void Play(params string[] args)
+    /// <summary>
+    /// The arguments of a level at a parking place, its three checkpoints passed, then the steps.
+    /// </summary>
+    static string[] Level(int place, params string[] steps)
     {
-        Program.Run(args);
-    }
-
-    static string[] ParkAfter(int seconds, int place = 5, int heading = 300)
-    {
-        return new[] { "ParkingPlace=" + place, "wait:" + seconds }.Concat(Checkpoints).Concat(new[] { "park:" + heading, "wait:8" }).ToArray();
+        return new[] { "ParkingPlace=" + place, "checkpoint", "checkpoint", "checkpoint" }.Concat(steps).ToArray();
     }
 
     static bool Playing(string source)
@@ -42,7 +37,7 @@ public class GameTests
     [Fact]
     public void LoadingCountsToFullHidesTheBannerAndOpensPlayArea()
     {
-        Play();
+        Program.Run();
 
         Assert.Equal("100%", Scenes.Counter.text);
         Assert.Equal(1f, Scenes.LoadingBar.fillAmount);
@@ -53,7 +48,7 @@ public class GameTests
     [Fact]
     public void UiSizesFollowTheScreen()
     {
-        Play("screen:2064x900");
+        Program.Run("screen:2064x900");
 
         Assert.Equal(new[] { 150f, 150f }, new[] { Scenes.Pedal.sizeDelta.x, Scenes.Pedal.sizeDelta.y });
         Assert.Equal(new[] { 2064f, 120f }, new[] { Scenes.Header.sizeDelta.x, Scenes.Header.sizeDelta.y });
@@ -63,7 +58,7 @@ public class GameTests
     [Fact]
     public void ShowroomCarTurnsTwentyDegreesASecondAboutItsUpAxis()
     {
-        Play();
+        Program.Run();
 
         // The loading screen ran 101 frames of 0.02 seconds.
         Assert.Equal(20 * 101 * 0.02f, Scenes.Showroom.eulerAngles.y, 0.01f);
@@ -73,7 +68,7 @@ public class GameTests
     [Fact]
     public void OneSoundHolderSurvivesTheSceneChangeAndPlaysItsSounds()
     {
-        Play("checkpoint", "view:up", "sensor:UserCar");
+        Program.Run("checkpoint", "view:up", "sensor:UserCar");
 
         Assert.Single(Object.FindObjectsOfType<BGSound>());
         Assert.Same(BGSound.Instance, GameObject.Find("forSound").GetComponent<BGSound>());
@@ -93,7 +88,7 @@ public class GameTests
     [Fact]
     public void ChosenCarIsDrivenAndTheCameraChasesIt()
     {
-        Play("UserCar=1", "drive:10", "wait:1");
+        Program.Run("UserCar=1", "drive:10", "wait:1");
 
         GameObject car = Scenes.View.UserCar[1];
         Assert.False(Scenes.View.UserCar[0].activeSelf);
@@ -114,7 +109,7 @@ public class GameTests
     [Fact]
     public void ViewButtonsMarkTheViewAndMoveTheCamera()
     {
-        Play("UserCar=1", "view:left");
+        Program.Run("UserCar=1", "view:left");
 
         CarCamera view = Scenes.View;
         Assert.Same(view.LeftT[1], view.Left.texture);
@@ -138,7 +133,7 @@ public class GameTests
     [InlineData("press:right", 0, 0, 1)]
     public void PedalsDriveTheChosenCarsController(string press, float gas, float brake, float steer)
     {
-        Play("UserCar=1", press);
+        Program.Run("UserCar=1", press);
 
         RCC_CarControllerV3 controller = Scenes.View.UserCar[1].GetComponent<RCC_CarControllerV3>();
         Assert.Equal(new[] { gas, brake, steer }, new[] { controller.gasInput, controller.brakeInput, controller.steerInput });
@@ -150,7 +145,7 @@ public class GameTests
     [Fact]
     public void CheckpointsShowOneAtATimeInOrder()
     {
-        Play();
+        Program.Run();
 
         Assert.Equal(new[] { true, false, false }, Scenes.PA.CurrentCP.Select(c => c.gameObject.activeSelf));
         Assert.False(Playing("PointCollect"));
@@ -164,7 +159,7 @@ public class GameTests
     [Fact]
     public void ParkingFillsTheBarWhenRightAndHintsOrCancelsOtherwise()
     {
-        Play(new[] { "ParkingPlace=5" }.Concat(Checkpoints).Concat(new[] { "park:300", "wait:1" }).ToArray());
+        Program.Run(Level(5, "park:300", "wait:1"));
         Assert.True(Scenes.PA.ParkingBar.transform.parent.gameObject.activeSelf);
         Assert.InRange(Scenes.PA.ParkingBar.fillAmount, 0.3f, 0.4f);
 
@@ -175,7 +170,7 @@ public class GameTests
         Program.Step("wait:3.1");
         Assert.True(Scenes.Complete.levelcompleted.enabled);
 
-        Play("ParkingPlace=5", "park:300");
+        Program.Run("ParkingPlace=5", "park:300");
         Assert.True(Scenes.PA.ClearCheckPoint.enabled);
         Assert.False(Scenes.PA.ParkingBar.transform.parent.gameObject.activeSelf);
     }
@@ -183,7 +178,7 @@ public class GameTests
     [Fact]
     public void LevelCompleteSavesAndCountsUpTheResult()
     {
-        Play(ParkAfter(0));
+        Program.Run(Level(5, "park:300", "wait:8"));
 
         Assert.Equal(3, PlayerPrefs.GetInt("BestTime5"));
         Assert.Equal(3, PlayerPrefs.GetInt("StarScore5"));
@@ -201,7 +196,7 @@ public class GameTests
     [InlineData("Blocks")]
     public void CrashFailsTheLevelOnceAndNoParkingCompletesAfter(string tag)
     {
-        Play(new[] { "crash:" + tag, "crash:" + tag }.Concat(Checkpoints).Concat(new[] { "park:300", "wait:4" }).ToArray());
+        Program.Run(Level(5, "crash:" + tag, "crash:" + tag, "park:300", "wait:4"));
 
         Assert.All(Wheels(Scenes.PA.Car_Drive), wheel => Assert.Equal(30000f, wheel.brakeTorque));
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.gameObject.name == "Collide(Clone)");
@@ -216,7 +211,7 @@ public class GameTests
     [Fact]
     public void AiCarDrivesItsWaypointsInALoop()
     {
-        Play();
+        Program.Run();
 
         // At index 0 it steers toward the first waypoint, 15 right and 5 ahead: 50 * 15 / 15.8.
         Assert.Equal(47.43f, Scenes.Ai.FrontLeftWheel.steerAngle, 0.01f);
@@ -232,7 +227,7 @@ public class GameTests
     [Fact]
     public void AiSensorHaltsItsCarWhileACarIsInside()
     {
-        Play("sensor:UserCar");
+        Program.Run("sensor:UserCar");
 
         Assert.False(Scenes.Ai.IsRunnable);
         Assert.All(Wheels(Scenes.Ai), wheel => Assert.Equal(new[] { 0f, 30000f }, new[] { wheel.motorTorque, wheel.brakeTorque }));
@@ -251,7 +246,7 @@ public class GameTests
     [Fact]
     public void ArrowPointsAtTheShownCheckpointThenTheBay()
     {
-        Play("checkpoint");
+        Program.Run("checkpoint");
         // The second checkpoint lies 20 right and 40 ahead of the arrow.
         Assert.Equal(26.57f, Scenes.Arrow.eulerAngles.y, 0.01f);
 
@@ -264,19 +259,19 @@ public class GameTests
     public void ParkingHeadingRanges()
     {
         // Bounds are exclusive.
-        Play(new[] { "ParkingPlace=5" }.Concat(Checkpoints).Concat(new[] { "park:270" }).ToArray());
+        Program.Run(Level(5, "park:270"));
         Assert.True(Scenes.PA.TurnAround.enabled);
         Assert.False(Scenes.PA.ParkingBar.transform.parent.gameObject.activeSelf);
 
         // Places 20, 26 and 28 wrap through 0.
         foreach (int heading in new[] { 350, 10 })
         {
-            Play(new[] { "ParkingPlace=26" }.Concat(Checkpoints).Concat(new[] { "park:" + heading }).ToArray());
+            Program.Run(Level(26, "park:" + heading));
             Assert.True(Scenes.PA.ParkingBar.transform.parent.gameObject.activeSelf);
         }
 
         // An unlisted place accepts any heading.
-        Play(new[] { "ParkingPlace=2" }.Concat(Checkpoints).Concat(new[] { "park:123", "wait:1" }).ToArray());
+        Program.Run(Level(2, "park:123", "wait:1"));
         Assert.True(Scenes.PA.ParkingBar.transform.parent.gameObject.activeSelf);
 
         // One wheel off the bay cancels the timer.
@@ -290,27 +285,27 @@ public class GameTests
     public void LevelCompleteSums()
     {
         // scoreL 5: up to 10 seconds earns 3 stars, up to 15 earns 2, then 1.
-        Play(ParkAfter(8));
+        Program.Run(Level(5, "wait:8", "park:300", "wait:8"));
         Assert.Equal(2, PlayerPrefs.GetInt("Stars"));
         Assert.Equal(11, PlayerPrefs.GetInt("BestTime5"));
         Assert.Equal(350, PlayerPrefs.GetInt("BestScore5"));
-        Play(ParkAfter(13));
+        Program.Run(Level(5, "wait:13", "park:300", "wait:8"));
         Assert.Equal(1, PlayerPrefs.GetInt("Stars"));
 
         // Best time only falls, star count and best score only rise.
         Assert.Equal(new[] { 11, 2, 350 }, new[] { PlayerPrefs.GetInt("BestTime5"), PlayerPrefs.GetInt("StarScore5"), PlayerPrefs.GetInt("BestScore5") });
-        Play(ParkAfter(0));
+        Program.Run(Level(5, "park:300", "wait:8"));
         Assert.Equal(new[] { 3, 3, 525 }, new[] { PlayerPrefs.GetInt("BestTime5"), PlayerPrefs.GetInt("StarScore5"), PlayerPrefs.GetInt("BestScore5") });
         Assert.Equal(6, PlayerPrefs.GetInt("LevelUp"));
 
         // Per place; a lower place does not lower the unlocked one.
-        Play(ParkAfter(8, 3));
+        Program.Run(Level(3, "wait:8", "park:300", "wait:8"));
         Assert.Equal(new[] { 11, 2, 350 }, new[] { PlayerPrefs.GetInt("BestTime3"), PlayerPrefs.GetInt("StarScore3"), PlayerPrefs.GetInt("BestScore3") });
         Assert.Equal(3, PlayerPrefs.GetInt("BestTime5"));
         Assert.Equal(6, PlayerPrefs.GetInt("LevelUp"));
 
         // With scoreL of 2 or less, read when the level completes, stars are left out: 20 * 8.76.
-        Play(new[] { "ParkingPlace=7" }.Concat(Checkpoints).Concat(new[] { "park:70" }).ToArray());
+        Program.Run(Level(7, "park:70"));
         Scenes.PA.scoreL = 2;
         Program.Step("wait:8");
         Assert.Equal("175", Scenes.Complete.YourScore.text);
@@ -322,7 +317,7 @@ public class GameTests
     [InlineData("soundImage", "StarSound")]
     public void EachSoundKeySilencesOnlyItsOwnSound(string key, string silenced)
     {
-        Play(new[] { key + "=1", "view:up" }.Concat(Checkpoints).Concat(new[] { "park:300", "wait:4" }).ToArray());
+        Program.Run(Level(5, key + "=1", "view:up", "park:300", "wait:4"));
 
         foreach (string source in new[] { "BTSound", "PointCollect", "StarSound" })
         {
@@ -334,7 +329,7 @@ public class GameTests
     public void AiCarSpeedLimitsAndStuckReset()
     {
         // Far from a waypoint the limit is MaxSpeed, 25 km/h: 8 m/s is over it, 6 m/s is not.
-        Play("ai:-45,-20,8");
+        Program.Run("ai:-45,-20,8");
         Assert.Equal(new[] { -1f, 100f }, new[] { Scenes.Ai.RearLeftWheel.motorTorque, Scenes.Ai.RearLeftWheel.brakeTorque });
         Program.Step("ai:-45,-20,6");
         Assert.Equal(new[] { 20f, 0f }, new[] { Scenes.Ai.RearLeftWheel.motorTorque, Scenes.Ai.RearLeftWheel.brakeTorque });
@@ -352,7 +347,7 @@ public class GameTests
     [Fact]
     public void BlocksSendTheAiCarBackToItsStart()
     {
-        Play("ai:-30,1,0", "ai:-30,29,0", "sensor:Blocks");
+        Program.Run("ai:-30,1,0", "ai:-30,29,0", "sensor:Blocks");
 
         Assert.Equal(0, Scenes.Ai.curentObj);
         Assert.Equal(new[] { -45f, -5f }, new[] { Scenes.Ai.transform.position.x, Scenes.Ai.transform.position.z });
