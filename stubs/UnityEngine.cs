@@ -467,7 +467,7 @@ namespace UnityEngine
                 }
             }
             Send("FixedUpdate");
-            foreach (Rigidbody body in Active().SelectMany(o => o.components).OfType<Rigidbody>())
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
             {
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
             }
@@ -519,7 +519,7 @@ namespace UnityEngine
 
         static List<Behaviour> Behaviours()
         {
-            return Active().SelectMany(o => o.components).OfType<Behaviour>().Where(b => b.enabled).ToList();
+            return Object.FindObjectsOfType<Behaviour>().Where(b => b.enabled).ToList();
         }
 
         static void Send(string message)
