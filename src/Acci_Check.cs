@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Acci_Check : MonoBehaviour {
 	AI_Car PC;
+	int carsInside;
 	private void Start()
 	{
 		// The parent must carry AI_Car. Otherwise PC stays null and every trigger event throws.
@@ -18,6 +19,7 @@ public class Acci_Check : MonoBehaviour {
 		if (other.gameObject.tag == "UserCar") {
 			if(PC.gameObject.activeSelf)
 			{
+				carsInside++;
 				PC.IsRunnable=false;
 				PC.FrontLeftWheel.motorTorque = 0;
 				PC.FrontRightWheel.motorTorque = 0;
@@ -37,6 +39,7 @@ public class Acci_Check : MonoBehaviour {
 		else if (other.gameObject.tag == "AI_Car") {
 			if(PC.gameObject.activeSelf)
 			{
+				carsInside++;
 				PC.IsRunnable=false;
 				PC.FrontLeftWheel.motorTorque = 0;
 				PC.FrontRightWheel.motorTorque = 0;
@@ -75,16 +78,19 @@ public class Acci_Check : MonoBehaviour {
 
 	void OnTriggerExit(Collider other)
 	{
-		// Leaving the trigger releases only the brakes. RunJeep reapplies motor torque on the next
-		// Update. Exiting a block does nothing.
+		// The last car leaving the trigger releases only the brakes. RunJeep reapplies motor torque
+		// on the next Update. Exiting a block does nothing.
 		if (other.gameObject.tag == "AI_Car" || other.gameObject.tag == "UserCar") {
 			if(PC.gameObject.activeSelf)
 			{
-				PC.IsRunnable=true;
-				PC.FrontLeftWheel.brakeTorque = 0;
-				PC.FrontRightWheel.brakeTorque = 0;
-				PC.RearLeftWheel.brakeTorque = 0;
-				PC.RearRightWheel.brakeTorque = 0;
+				if (--carsInside == 0)
+				{
+					PC.IsRunnable=true;
+					PC.FrontLeftWheel.brakeTorque = 0;
+					PC.FrontRightWheel.brakeTorque = 0;
+					PC.RearLeftWheel.brakeTorque = 0;
+					PC.RearRightWheel.brakeTorque = 0;
+				}
 
 				GameObject forSound  = GameObject.Find("forSound");
 				BGSound myScript = forSound.GetComponent<BGSound> ();
