@@ -21,13 +21,13 @@ public class GameOver : MonoBehaviour
     private int scoreH;
 
 
-    private int pp;
+    private int parkingPlace;
 
 
-    private bool f1;
-    private bool f2;
-    private bool f3;
-    private bool f4;
+    private bool starsShown;
+    private bool scoreShown;
+    private bool bestScoreShown;
+    private bool bestTimeShown;
 
 
     /// <summary>
@@ -36,7 +36,7 @@ public class GameOver : MonoBehaviour
     /// </summary>
     public void StartMethod()
     {
-        pp = PlayerPrefs.GetInt("ParkingPlace");
+        parkingPlace = PlayerPrefs.GetInt("ParkingPlace");
 
         GameObject go = GameObject.Find("MainCamera");
         PlayArea PA = go.GetComponent<PlayArea>();
@@ -50,17 +50,17 @@ public class GameOver : MonoBehaviour
     {
         // Each flag is set by one count-up coroutine, so the ad waits for all four to finish.
         // Clearing them makes it show once.
-        if (f1 == true && f2 == true && f3 == true && f4 == true)
+        if (starsShown == true && scoreShown == true && bestScoreShown == true && bestTimeShown == true)
         {
-            GameObject goo = GameObject.Find("Add");
-            GoogleMobileAdsDemoScript Goo = goo.GetComponent<GoogleMobileAdsDemoScript>();
+            GameObject go = GameObject.Find("Add");
+            GoogleMobileAdsDemoScript sc = go.GetComponent<GoogleMobileAdsDemoScript>();
 
-            Goo.showIV();
+            sc.showIV();
 
-            f1 = false;
-            f2 = false;
-            f3 = false;
-            f4 = false;
+            starsShown = false;
+            scoreShown = false;
+            bestScoreShown = false;
+            bestTimeShown = false;
 
         }
     }
@@ -74,8 +74,8 @@ public class GameOver : MonoBehaviour
         sc.HornB = false;
         sc.HornStop();
 
-        GameObject go23 = GameObject.Find("MainCamera");
-        PlayArea PA = go23.GetComponent<PlayArea>();
+        GameObject mainCamera = GameObject.Find("MainCamera");
+        PlayArea PA = mainCamera.GetComponent<PlayArea>();
 
 
         PA.levelUpValueSet();
@@ -83,28 +83,28 @@ public class GameOver : MonoBehaviour
         scoresecond = PA.TimeS;
 
         // Save keys carry the place number, so place 5 reads BestTime5.
-        string aString = "" + pp;
+        string aString = "" + parkingPlace;
 
 
-        int PP_TIMER = PlayerPrefs.GetInt("BestTime" + aString);
+        int savedBestTime = PlayerPrefs.GetInt("BestTime" + aString);
 
 
         // PlayerPrefs returns 0 for a missing key, so 0 means no best time yet.
-        if (PP_TIMER == 0)
+        if (savedBestTime == 0)
         {
             PlayerPrefs.SetInt("BestTime" + aString, scoresecond);
         }
-        if (scoresecond < PP_TIMER)
+        if (scoresecond < savedBestTime)
         {
             PlayerPrefs.SetInt(("BestTime" + aString), scoresecond);
         }
 
         // Integer thresholds come from starscore. With 20, up to 10 seconds earns 3 stars, up to
         // 15 earns 2, otherwise 1.
-        int GetStarsBestTime = starscore / 2;
-        int halfinthalf = GetStarsBestTime / 2;
+        int threeStarTime = starscore / 2;
+        int halfinthalf = threeStarTime / 2;
 
-        if (scoresecond <= GetStarsBestTime)
+        if (scoresecond <= threeStarTime)
         {
             // The saved star count per place only rises.
             if (PlayerPrefs.GetInt("StarScore" + aString) < 3)
@@ -113,7 +113,7 @@ public class GameOver : MonoBehaviour
             }
             PlayerPrefs.SetInt("Stars", 3);
         }
-        else if (scoresecond <= (GetStarsBestTime + halfinthalf))
+        else if (scoresecond <= (threeStarTime + halfinthalf))
         {
             if (PlayerPrefs.GetInt("StarScore" + aString) < 2)
             {
@@ -181,7 +181,7 @@ public class GameOver : MonoBehaviour
             yield return new WaitForSeconds(0.7f);
         }
 
-        f1 = true;
+        starsShown = true;
 
         StopCoroutine("StarImages");
     }
@@ -199,14 +199,14 @@ public class GameOver : MonoBehaviour
 
         YourScore.text = scoreH.ToString();
 
-        f2 = true;
+        scoreShown = true;
 
         StopCoroutine("ScoreTimer");
     }
 
     IEnumerator BestScoreTimer()
     {
-        string aString = "" + pp;
+        string aString = "" + parkingPlace;
         int k = PlayerPrefs.GetInt("BestScore" + aString);
 
         for (int i = 0; i <= k; i++)
@@ -218,14 +218,14 @@ public class GameOver : MonoBehaviour
 
         BestScore.text = k.ToString();
 
-        f3 = true;
+        bestScoreShown = true;
 
         StopCoroutine("BestScoreTimer");
     }
 
     IEnumerator BestTimer()
     {
-        string aString = "" + pp;
+        string aString = "" + parkingPlace;
         int k = PlayerPrefs.GetInt("BestTime" + aString);
 
         // k is in whole seconds, so 125 shows as 02:05.
@@ -244,7 +244,7 @@ public class GameOver : MonoBehaviour
             BestTime.text = minutes.ToString("00") + ":" + i.ToString("00");
         }
 
-        f4 = true;
+        bestTimeShown = true;
 
         StopCoroutine("BestTimer");
     }
