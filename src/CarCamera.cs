@@ -14,7 +14,7 @@ public class CarCamera : MonoBehaviour {
 	public float DefaultFOV = 60.0f;
 	public float speed=5.0f;
 	private Vector3 rotationVector;
-	private float wantedAngel;
+	private float wantedAngle;
 	public int angle;
 	public float myHeight;
 	public RawImage Up;
@@ -30,61 +30,61 @@ public class CarCamera : MonoBehaviour {
 	public Texture[] MiddleT;
 	public Texture[] EyeT;
 	public Camera[] CarFrontCam;
-	int k;
+	int carIndex;
 	// Use this for initialization
 	void Awake(){
 		
 		// The index defaults to 0. It must be valid for both UserCar and CarFrontCam.
-		k = PlayerPrefs.GetInt("UserCar");
+		carIndex = PlayerPrefs.GetInt("UserCar");
 		foreach (GameObject CarObj in UserCar) {
 			CarObj.SetActive (false);
 		}
 
-		UserCar [k].SetActive (true);
-		GetComponent<PlayArea> ().UserCar = UserCar[k];
-		GetComponent<PlayArea> ().Car_Drive = UserCar[k].GetComponent<CarDriver> ();
-		UserCar [k].GetComponent<RCC_CarControllerV3> ().KillOrStartEngine ();
+		UserCar [carIndex].SetActive (true);
+		GetComponent<PlayArea> ().UserCar = UserCar[carIndex];
+		GetComponent<PlayArea> ().Car_Drive = UserCar[carIndex].GetComponent<CarDriver> ();
+		UserCar [carIndex].GetComponent<RCC_CarControllerV3> ().KillOrStartEngine ();
 		// Marks Down as the selected view, matching DownClick's angle 0.
 		Down.texture = DownT [1];
 		foreach (Camera camObj in CarFrontCam) {
 			camObj.enabled = false;
 		}
 		// Starting at the car avoids a sweep from the scene origin on the first frame.
-		this.transform.position = UserCar [k].transform.position;
-		this.transform.rotation = UserCar [k].transform.rotation;
+		this.transform.position = UserCar [carIndex].transform.position;
+		this.transform.rotation = UserCar [carIndex].transform.rotation;
 	}
 	void LateUpdate()
 	{
 		// The angle offsets the orbit: 0 is behind the car, 180 in front, 90 and 270 to the sides.
-		wantedAngel = rotationVector.y + angle;
-		float wantedHeight = UserCar [k].transform.position.y + height;
-		float currentAngel = transform.localEulerAngles.y;
+		wantedAngle = rotationVector.y + angle;
+		float wantedHeight = UserCar [carIndex].transform.position.y + height;
+		float currentAngle = transform.localEulerAngles.y;
 		myHeight = transform.position.y;
 		// fixedDeltaTime makes the step per rendered frame constant. With the default 0.02 the
 		// camera closes 3 * 0.02 * 5 = 0.3 of the gap each frame.
-		currentAngel = Mathf.LerpAngle (currentAngel, wantedAngel, rotationDamping * Time.fixedDeltaTime * speed);
+		currentAngle = Mathf.LerpAngle (currentAngle, wantedAngle, rotationDamping * Time.fixedDeltaTime * speed);
 		myHeight = Mathf.Lerp (myHeight, wantedHeight, heightDamping * Time.fixedDeltaTime * speed);
-		Quaternion currentRotation = Quaternion.Euler (0, currentAngel, 0);
-		transform.position = UserCar [k].transform.position;
+		Quaternion currentRotation = Quaternion.Euler (0, currentAngle, 0);
+		transform.position = UserCar [carIndex].transform.position;
 		transform.position -= currentRotation * Vector3.forward * distance;
 		// Only height is smoothed. Horizontal position is recomputed from the car every frame.
 		transform.position = new Vector3 (transform.position.x, myHeight, transform.position.z);
-		transform.LookAt (UserCar [k].transform);
+		transform.LookAt (UserCar [carIndex].transform);
 	}
 
 	void FixedUpdate () 
 	{
 		// Reversing faster than 0.5 m/s flips the target yaw, so the camera faces the travel
 		// direction.
-		if (UserCar [k].transform.InverseTransformDirection (UserCar [k].GetComponent<Rigidbody> ().velocity).z < -0.5) {
-			rotationVector.y = UserCar [k].transform.eulerAngles.y + 180;
+		if (UserCar [carIndex].transform.InverseTransformDirection (UserCar [carIndex].GetComponent<Rigidbody> ().velocity).z < -0.5) {
+			rotationVector.y = UserCar [carIndex].transform.eulerAngles.y + 180;
 		} else {
-			rotationVector.y = UserCar [k].transform.eulerAngles.y;
+			rotationVector.y = UserCar [carIndex].transform.eulerAngles.y;
 		}
 
-		float acc = UserCar [k].GetComponent<Rigidbody> ().velocity.magnitude;
+		float carSpeed = UserCar [carIndex].GetComponent<Rigidbody> ().velocity.magnitude;
 		// The view widens with speed. Example: 20 m/s gives 60 + 20 * 0.5 = 70 degrees.
-		GetComponent<Camera> ().fieldOfView = DefaultFOV + acc * zoomRacio;
+		GetComponent<Camera> ().fieldOfView = DefaultFOV + carSpeed * zoomRacio;
 	}
 
 	void BTSound()
