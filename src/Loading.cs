@@ -7,8 +7,8 @@ using UnityEngine.UI;
 public class Loading : MonoBehaviour
 {
     public Image LevelSCR;
-    AsyncOperation ASY;
-    float COUNTER = 0;
+    AsyncOperation sceneLoad;
+    float counter = 0;
     public Text countertxt;
 
 
@@ -17,13 +17,13 @@ public class Loading : MonoBehaviour
         // WaitForSeconds uses scaled time, so a timeScale of 0 left from gameplay would stall the
         // counter.
         Time.timeScale = 1;
-        ASY = Application.LoadLevelAsync("PlayArea");
+        sceneLoad = Application.LoadLevelAsync("PlayArea");
 
         GameObject go = GameObject.Find("Add");
         GoogleMobileAdsDemoScript sc = go.GetComponent<GoogleMobileAdsDemoScript>();
         sc.HideBannerAds();
         // Holds the loaded scene back until the counter reaches 100.
-        ASY.allowSceneActivation = false;
+        sceneLoad.allowSceneActivation = false;
 
         StartCoroutine("StartCounter");
     }
@@ -34,16 +34,16 @@ public class Loading : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.01f);
-            COUNTER++;
+            counter++;
 
-            LevelSCR.fillAmount = COUNTER / 100;
+            LevelSCR.fillAmount = counter / 100;
 
-            countertxt.text = "" + COUNTER + "%";
+            countertxt.text = "" + counter + "%";
 
-            if (COUNTER >= 100)
+            if (counter >= 100)
             {
                 StopCoroutine("StartCounter");
-                ASY.allowSceneActivation = true;
+                sceneLoad.allowSceneActivation = true;
             }
         }
     }
