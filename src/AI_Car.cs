@@ -9,8 +9,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class AI_Car : MonoBehaviour {
 	public float speed;
-	private float currentSpeed1;
-	private float currentSpeed;
 	public float distance;
 	public float maxTroque = 20f;
 	public float TurnSpeed = 6f;
@@ -23,7 +21,7 @@ public class AI_Car : MonoBehaviour {
 	public WheelCollider RearLeftWheel;
 	public WheelCollider RearRightWheel;
 	private float topSpeed = 25f;
-	private float decellarationSpeed = 100f;
+	private float decelerationTorque = 100f;
 	private float maxsteer = 50f;
 	private List<Transform> path;
 	public Transform pathGroup;
@@ -34,7 +32,7 @@ public class AI_Car : MonoBehaviour {
 	private Vector3 MyOldPosition;
 	private Quaternion MyOldRotation;
 	private Vector3 MyLastPosition;
-	int DefaultValue;
+	int startWaypoint;
 
 	/// <summary>
 	/// Records the pose and waypoint index that ResetMe returns to.
@@ -48,7 +46,7 @@ public class AI_Car : MonoBehaviour {
 		IsRunnable = true;
 		MyLastPosition = transform.position;
 		StartCoroutine ("AccidentCheck");
-		DefaultValue = curentObj;
+		startWaypoint = curentObj;
 	}
 
 	void Update () 
@@ -120,8 +118,8 @@ public class AI_Car : MonoBehaviour {
 				// front brakes keep their last value.
 				RearLeftWheel.motorTorque = -1;
 				RearRightWheel.motorTorque = -1;
-				RearLeftWheel.brakeTorque = decellarationSpeed;
-				RearRightWheel.brakeTorque = decellarationSpeed;
+				RearLeftWheel.brakeTorque = decelerationTorque;
+				RearRightWheel.brakeTorque = decelerationTorque;
 
 			}
 	}
@@ -134,7 +132,7 @@ public class AI_Car : MonoBehaviour {
 		if (Reset) {
 			transform.position = MyOldPosition;
 			transform.rotation = MyOldRotation;
-			curentObj = DefaultValue;
+			curentObj = startWaypoint;
             IsRunnable = true;
 		}
 	}
@@ -145,11 +143,11 @@ public class AI_Car : MonoBehaviour {
 			// Every 10 seconds the x and z position, rounded to 2 decimals, is compared with the
 			// last sample. A car held by a trigger that long counts as stuck too.
 			yield return new WaitForSeconds (ResetTime);
-			double XX = System.Math.Round (transform.position.x, 2);
-			double ZZ = System.Math.Round (transform.position.z, 2);
-			double XX1 = System.Math.Round (MyLastPosition.x,2);
-			double ZZ1 = System.Math.Round (MyLastPosition.z,2);
-			if (XX1 == XX && ZZ1 == ZZ) {
+			double x = System.Math.Round (transform.position.x, 2);
+			double z = System.Math.Round (transform.position.z, 2);
+			double lastX = System.Math.Round (MyLastPosition.x,2);
+			double lastZ = System.Math.Round (MyLastPosition.z,2);
+			if (lastX == x && lastZ == z) {
 				ResetMe ();
 			}
 			MyLastPosition = transform.position;
