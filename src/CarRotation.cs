@@ -17,11 +17,11 @@ public class CarRotation : MonoBehaviour
     {
         if (rotate1 == true)
         {
-            SwingOpen();
+            Spin();
         }
     }
 
-    void SwingOpen()
+    void Spin()
     {
         // Turns about the object's own up axis at rotationDegreesAmount degrees per second; 20
         // gives a full turn in 18 seconds.
