@@ -19,7 +19,6 @@ public class EventTriggerSetUp : MonoBehaviour
     public GameObject go;
 
     // Use this for initialization
-    [SerializeField]
     void Start()
     {
         // Holds the object tagged UserCar, or null when the scene has none.

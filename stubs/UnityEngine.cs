@@ -373,10 +373,6 @@ namespace UnityEngine
         }
     }
 
-    public class SerializeField : Attribute
-    {
-    }
-
     public static class Debug
     {
         public static void Log(object message)
